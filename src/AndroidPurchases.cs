@@ -33,8 +33,6 @@ public class AndroidPurchases : ISerializable
 			unitygameobjectreceiver = GameObject.Find("UnityGameObjectReceiver").GetComponent<UnityGameObjectReceiverIAB>();
 		}
 		
-		started = false;
-		
 		
 	}
 	

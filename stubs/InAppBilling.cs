@@ -2,9 +2,11 @@
 // UnityGameObjectReceiverIAB, and its Java class com.platoevolved.inappbillingunity.UnityAndroidInterface
 // (reached through AndroidJavaClass). No store is reached and nothing is paid: a purchase comes back
 // unpaid unless a test's own call sets UnityAndroidInterface.paid. The Java class answers with
-// messages that reach the "UnityGameObjectReceiver" object at the next frame.
+// messages that reach the "UnityGameObjectReceiver" object at the next frame. The store's record of
+// owned items is kept in IABOwned.txt under persistentDataPath.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -66,7 +68,26 @@ namespace com.platoevolved.inappbillingunity
 	{
 		/// <summary>Unpaid unless a test's own call sets it; nothing else does.</summary>
 		public static bool paid;
-		static readonly HashSet<string> owned = new HashSet<string>();
+
+		static string OwnedFile
+		{
+			get { return Path.Combine(Application.persistentDataPath, "IABOwned.txt"); }
+		}
+
+		static HashSet<string> Owned()
+		{
+			return new HashSet<string>(File.Exists(OwnedFile) ? File.ReadAllLines(OwnedFile) : new string[0]);
+		}
+
+		/// <summary>False when the item already was, or was not, owned.</summary>
+		static bool SetOwned(string productId, bool isOwned)
+		{
+			HashSet<string> owned = Owned();
+			bool changed = isOwned ? owned.Add(productId) : owned.Remove(productId);
+			if (changed)
+				File.WriteAllLines(OwnedFile, owned);
+			return changed;
+		}
 
 		static void Answer(string methodName, string message)
 		{
@@ -86,18 +107,18 @@ namespace com.platoevolved.inappbillingunity
 		public static void PurchaseItem(string productId)
 		{
 			if (paid)
-				owned.Add(productId);
+				SetOwned(productId, true);
 			Answer("OnPurchaseResult", productId + (paid ? ":PURCHASED" : ":CANCELED"));
 		}
 
 		public static void RestoreTransactions()
 		{
-			Answer("OnTransactionsRestored", string.Join(",", owned.Select(productId => productId + ":PURCHASED")));
+			Answer("OnTransactionsRestored", string.Join(",", Owned().Select(productId => productId + ":PURCHASED")));
 		}
 
 		public static void Consume(string productId)
 		{
-			if (owned.Remove(productId))
+			if (SetOwned(productId, false))
 				Answer("OnItemConsumed", productId + ":PURCHASED");
 		}
 	}

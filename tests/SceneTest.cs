@@ -18,16 +18,17 @@ public abstract class SceneTest : IDisposable
 	readonly TextWriter console = Console.Out;
 	protected Host host;
 
+	/// <summary>The scripts' static fields as the game starts with them.</summary>
+	static readonly (FieldInfo field, object value)[] startingStatics = typeof(MainScene).Assembly.GetTypes()
+		.Where(type => type.Namespace != "UnityEngine" && !type.Name.Contains('<'))
+		.SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(field => !field.IsInitOnly && !field.IsLiteral).Select(field => (field, field.GetValue(null))).ToArray();
+
 	protected SceneTest()
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-		foreach (Type type in typeof(MainScene).Assembly.GetTypes().Where(type => type.Namespace != "UnityEngine" && !type.Name.Contains('<')))
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!field.IsInitOnly && !field.IsLiteral)
-					field.SetValue(null, null);
-			type.TypeInitializer?.Invoke(null, null);
-		}
+		foreach ((FieldInfo field, object value) in startingStatics)
+			field.SetValue(null, value);
 		Console.SetOut(output);
 	}
 
