@@ -176,9 +176,7 @@ public class GPGManager : MonoBehaviour
 
 	public void ShowAchievements()
 	{
-		Debug.Log("[Achievements of " + playerName + "]");
-		foreach (KeyValuePair<string, string> achievement in achievements)
-			Debug.Log("  " + achievement.Key + ": " + achievement.Value);
+		ShowScreen("Achievements", achievements);
 	}
 
 	public void SubmitScore(string leaderboardId, long score)
@@ -189,9 +187,15 @@ public class GPGManager : MonoBehaviour
 
 	public void ShowLeaderboards()
 	{
-		Debug.Log("[Leaderboards of " + playerName + "]");
-		foreach (KeyValuePair<string, long> best in bestScores)
-			Debug.Log("  " + best.Key + ": " + best.Value);
+		ShowScreen("Leaderboards", bestScores);
+	}
+
+	/// <summary>The service's own screen: a line for each entry.</summary>
+	void ShowScreen<T>(string screen, SortedDictionary<string, T> entries)
+	{
+		Debug.Log("[" + screen + " of " + playerName + "]");
+		foreach (KeyValuePair<string, T> entry in entries)
+			Debug.Log("  " + entry.Key + ": " + entry.Value);
 	}
 
 	public void UpdateState(int key, string data)

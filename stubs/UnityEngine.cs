@@ -119,7 +119,7 @@ namespace UnityEngine
 	{
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		/// <summary>Messages from the Android stand-ins: object, method, argument.</summary>
-		public static readonly Queue<string[]> messages = new Queue<string[]>();
+		internal static readonly Queue<string[]> messages = new Queue<string[]>();
 		static readonly HashSet<Component> awoken = new HashSet<Component>();
 		static readonly HashSet<Component> started = new HashSet<Component>();
 
