@@ -70,8 +70,7 @@ public class Host
 			}
 			Frame();
 		}
-		catch (Exception exception) when (exception is ArgumentException || exception is FormatException
-			|| exception is IndexOutOfRangeException || exception is InvalidCastException)
+		catch (Exception exception)
 		{
 			Console.WriteLine("can't apply \"" + line + "\": " + exception.Message);
 		}
