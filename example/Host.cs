@@ -101,9 +101,8 @@ public class Host
 	{
 		foreach (GUI.Control control in GUI.controls)
 			yield return new KeyValuePair<string, string>(control.kind + " " + control.rect, control.text);
-		foreach (GameObject gameObject in Player.objects)
-			if (gameObject.GetComponent<UILabel>() != null)
-				yield return new KeyValuePair<string, string>("UILabel " + gameObject.name, gameObject.GetComponent<UILabel>().text);
+		foreach (UILabel label in Player.objects.Select(gameObject => gameObject.GetComponent<UILabel>()).Where(label => label != null))
+			yield return new KeyValuePair<string, string>("UILabel " + label.name, label.text);
 	}
 
 	static GameObject Find(string name)
