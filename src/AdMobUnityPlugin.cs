@@ -76,8 +76,10 @@ public class AdMobUnityPlugin {
 
 	public static void StopAds () {
 		
-		bannerView.Destroy();
-		
+		if (bannerView != null) {
+			bannerView.Destroy();
+			bannerView = null;
+		}
 	}
 
 	/// <summary>
@@ -102,16 +104,16 @@ public class AdMobUnityPlugin {
 	}
 	public static void StartInterstitial(string adUnitID) {
 		
-		interstitial = new InterstitialAd(adUnitID);
+		InterstitialAd ad = interstitial = new InterstitialAd(adUnitID);
 		interstitial.AdLoaded += (sender, args) => {
-			interstitial.Show(); 
+			ad.Show(); 
 		};
 		interstitial.AdOpened += (sender, args) => {
 		};
 		interstitial.AdClosing += (sender, args) => {
 		};
 		interstitial.AdClosed += (sender, args) => {
-			interstitial.Destroy(); 
+			ad.Destroy(); 
 		};
 		interstitial.AdLeftApplication += (sender, args) => {
 		};
@@ -132,17 +134,21 @@ public class AdMobUnityPlugin {
 	
 	public static void ShowAds() {
 		
-		bannerView.Show();
+		if (bannerView != null) {
+			bannerView.Show();
+		}
 	}
 
 	public static void HideAds() {
 	
-		bannerView.Hide();
+		if (bannerView != null) {
+			bannerView.Hide();
+		}
 	}
 	
 	public static void RefreshAd()
 	{	
-		if (request!=null) {
+		if (request!=null && bannerView!=null) {
 
 			bannerView.LoadAd(request);
 		}

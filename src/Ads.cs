@@ -4,7 +4,7 @@ using GoogleMobileAds.Api;
 
 /// <summary>
 /// Component that requests a banner when it wakes and, if ShowInterstitialOnLoad is set, an
-/// interstitial as well.
+/// interstitial as well. The banner is destroyed with the component.
 /// </summary>
 public class Ads : MonoBehaviour {
 	public string AdUnitID_Banner_Android;
@@ -13,6 +13,7 @@ public class Ads : MonoBehaviour {
 	public string TestDeviceID;
 	public bool TestAds;
 	private InterstitialAd interstitial;
+	private BannerView bannerAd;
 	
 	//Can be changed to AdPosition.Top
 	public AdPosition AdBannerPosition;
@@ -27,6 +28,11 @@ public class Ads : MonoBehaviour {
 		
     }
 
+	void OnDestroy()
+	{
+		bannerAd.Destroy();
+	}
+
 	
 	private void ShowBannerAd()
 	{
@@ -35,7 +41,7 @@ public class Ads : MonoBehaviour {
 		adUnitID = AdUnitID_Banner_Android;
 		
 		//Initializez the bannner ad
-		BannerView bannerAd = new BannerView(adUnitID, AdBannerSize,AdBannerPosition);
+		bannerAd = new BannerView(adUnitID, AdBannerSize,AdBannerPosition);
 		
 		//Creates a new ad request
 		AdRequest request;
@@ -65,10 +71,10 @@ public class Ads : MonoBehaviour {
 		
 		// Each call creates a new interstitial and replaces the field, so loading and showing
 		// happen in one step.
-		interstitial = new InterstitialAd(adUnitID);
+		InterstitialAd ad = interstitial = new InterstitialAd(adUnitID);
 		interstitial.AdLoaded += (sender, args) => {
 			// The ad is shown as soon as it loads; there is no separate show call.
-			interstitial.Show(); 
+			ad.Show(); 
 		};
 		interstitial.AdOpened += (sender, args) => {
 		};
@@ -76,7 +82,7 @@ public class Ads : MonoBehaviour {
 		};
 		// Destroying after close releases the ad, so the next showing needs a fresh call.
 		interstitial.AdClosed += (sender, args) => {
-			interstitial.Destroy(); 
+			ad.Destroy(); 
 		};
 		interstitial.AdLeftApplication += (sender, args) => {
 		};

@@ -479,7 +479,6 @@ public class EGPGS_evsaRio : MonoBehaviour
 	
 	public void onWaitingRoomDismissed(bool hasCancelled)
 	{	
-		hasCancelled = true;
 		eventLog	= "--------------onWaitingRoomDismissed. User cancelled? " + hasCancelled;
 		dismissedRoom = true;
 	}

@@ -15,7 +15,7 @@ public class MainScene : MonoBehaviour
     string lastMessage = string.Empty;
     string inputString = string.Empty;
 
-    private GPGPlayerInfo playerInfo;
+    private GPGPlayerInfo playerInfo = new GPGPlayerInfo();
 
     private bool mIsPlaying;
     private GPGManager gpgManager;

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using com.unity3d.player;
 using UnityEngine;
 
 public enum GPGCloudSaveStatus
@@ -129,9 +130,10 @@ public class GPGManager : MonoBehaviour
 		return 0;
 	}
 
+	/// <summary>Connecting takes a while: the service's answer, the sign-in, arrives in the next frame.</summary>
 	public void ConnectToGooglePlayGames()
 	{
-		SignIn();
+		UnityPlayer.UnitySendMessage(name, "SignIn", null);
 	}
 
 	public void SignIn()

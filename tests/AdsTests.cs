@@ -43,6 +43,7 @@ public class AdsTests : SceneTest
 
 		Start("game", "set Ads Ads AdUnitID_Banner_Android unit-a", "set Ads Ads AdBannerPosition Bottom", "set Ads Ads TestAds true",
 			"set Ads Ads TestDeviceID dev-2", "set Ads Ads ShowInterstitialOnLoad true", "set Ads Ads AdUnitID_Interstitial_Android unit-j", "frame");
+		Assert.Contains("Banner unit-a destroyed\n", Log);
 		Assert.Contains("Banner unit-a loaded: " + Smart + " at Bottom, test devices: SIMULATOR, dev-2\n", Log);
 		Assert.Contains("Interstitial unit-j loaded, test devices: SIMULATOR, dev-2\nInterstitial unit-j shown\n", Log);
 	}

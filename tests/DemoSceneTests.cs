@@ -11,6 +11,10 @@ public class DemoSceneTests : SceneTest
 	public void SignInFillsThePlayerLabelsAndSignOutEmptiesThem()
 	{
 		Start("demo", "set GPGManager GPGManager playerName Ann", "frame");
+		Assert.Equal("Signed as: ", Drawn(10, 490));
+		Assert.Equal("Real-time multiplayer", Drawn(520, 10));
+
+		Run("frame");
 		Assert.Equal("Signed as: Ann", Drawn(10, 490));
 		Assert.Equal("PlayerID: g_Ann", Drawn(10, 540));
 		Assert.NotEqual("Retrieved Timestamp: 0", Drawn(10, 590));

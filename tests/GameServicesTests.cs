@@ -15,7 +15,7 @@ public class GameServicesTests : SceneTest
 		Assert.Equal(1, signIns);
 		Assert.True(Game.signInSuccess);
 		Assert.Equal("Ann", Game.playerNameGoogle);
-		Assert.Equal("Google Play Services available code: 0", Game.eventLog);
+		Assert.Equal("Signed to Google +", Game.eventLog);
 
 		Script<GPGManager>("GPGManager").SignOut();
 		Assert.True(Game.signOutSuccess);
