@@ -36,12 +36,8 @@ public class Ads : MonoBehaviour {
 	
 	private void ShowBannerAd()
 	{
-		//Determines which adUnitID to create a new banner
-		string adUnitID = string.Empty;
-		adUnitID = AdUnitID_Banner_Android;
-		
 		//Initializez the bannner ad
-		bannerAd = new BannerView(adUnitID, AdBannerSize,AdBannerPosition);
+		bannerAd = new BannerView(AdUnitID_Banner_Android, AdBannerSize,AdBannerPosition);
 		
 		//Creates a new ad request
 		AdRequest request;
@@ -65,13 +61,9 @@ public class Ads : MonoBehaviour {
 	
 	public void ShowInterstitialAd()
 	{
-		//DetErmines which adUnitID to create a new interstitial
-		string adUnitID = string.Empty;
-		adUnitID = AdUnitID_Interstitial_Android;
-		
 		// Each call creates a new interstitial and replaces the field, so loading and showing
 		// happen in one step.
-		InterstitialAd ad = interstitial = new InterstitialAd(adUnitID);
+		InterstitialAd ad = interstitial = new InterstitialAd(AdUnitID_Interstitial_Android);
 		interstitial.AdLoaded += (sender, args) => {
 			// The ad is shown as soon as it loads; there is no separate show call.
 			ad.Show(); 
