@@ -469,8 +469,7 @@ public class MainScene : MonoBehaviour
 
     string DecodeByteArray(byte[] array)
     {
-        string text = Encoding.ASCII.GetString(array);
-        return text;
+        return Encoding.ASCII.GetString(array);
     }
 
     void OnGUI()
