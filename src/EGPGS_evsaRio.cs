@@ -488,9 +488,9 @@ public class EGPGS_evsaRio : MonoBehaviour
 	/// mp1..mp3 having been filled by GetIDs. A sender that matches no slot updates only senderID
 	/// and its label.
 	/// </summary>
-	public void onRealTimeMessageReceived(string s, string message)
+	public void onRealTimeMessageReceived(string senderParticipantId, string message)
 	{
-		senderID		=	s;
+		senderID		=	senderParticipantId;
 		lastMessage		=	message;
 		eventLog		= 	"--------------Message received: " + lastMessage;
 		

@@ -266,10 +266,9 @@ public class MainScene : MonoBehaviour
     /// <summary>
     /// Called when a message is received in a real time game
     /// </summary>
-    public void onRealTimeMessageReceived(string s, string message)
+    public void onRealTimeMessageReceived(string senderParticipantId, string message)
     {
-        // s holds the sender's participant ID, shown under "Sender:".
-        this.senderID = s;
+        this.senderID = senderParticipantId;
         this.lastMessage = message;
 
         Debug.Log("--------------Message received: " + message);
