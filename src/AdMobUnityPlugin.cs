@@ -85,11 +85,11 @@ public class AdMobUnityPlugin {
 	/// <summary>
 	/// Any value other than "top" gives Bottom, and the banner is rebuilt at once.
 	/// </summary>
-	public static void SetPosition(string xpos) {
+	public static void SetPosition(string position) {
 	
-		Debug.Log ("SetPosition:"+xpos);
+		Debug.Log ("SetPosition:"+position);
 
-		if (xpos == "top") {
+		if (position == "top") {
 		
 			currentBannerPosition = AdPosition.Top;
 	
